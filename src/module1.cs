@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.Win32;
 
+namespace CSCombi20;
 internal partial class Module1
 {
 	internal static unsafe void* @new(ulong size, void* _Where, ab.__clr_placement_new_t placement)

@@ -267,7 +267,7 @@ namespace CSCombi20
             // be allocated.
             if (_Count > 177372539170284150uL)
             {
-                ThrowVectorTooLong();
+                cuc();
             }
             result = (FNELicense*)AllocateBytes(_Count * 0x68uL);
             return result;
@@ -345,7 +345,7 @@ namespace CSCombi20
 
             if (_Count > 177372539170284150uL)
             {
-                ThrowVectorTooLong();
+                cuc();
             }
             v1 = _Count * 0x68uL;
             return v1;
@@ -420,11 +420,6 @@ namespace CSCombi20
         internal static unsafe std._Facet_base** Forward(std._Facet_base** pFacet)
         {
             return pFacet;
-        }
-
-        internal static unsafe FNELicense* Unfancy(FNELicense* unnamed_parameter)
-        {
-            return unnamed_parameter;
         }
 
         internal static unsafe void Construct(std.ie* unnamed_parameter, FNELicense* _Ptr, FNELicense* source)
@@ -1037,11 +1032,9 @@ namespace CSCombi20
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static unsafe bool FeatureNameEQ(sbyte* _Left, std.cw* _Right)
+        internal static unsafe bool FeatureNameEQ(std.cw* _Left, sbyte* _Right)
         {
-            // The operands are passed in swapped order. Equality is symmetric, so the result is
-            // the same.
-            return FeatureNameEquals(_Right, _Left);
+            return Equal(_Left, _Right);
         }
 
         internal static unsafe std.gj* AddressOf(std.gj* pAlloc)
@@ -1209,7 +1202,7 @@ namespace CSCombi20
             // A null buffer pointer means nothing was allocated, so the delete is skipped.
             if (*(long*)d != 0L)
             {
-                DeleteSkuLicenseBuffer(*(void**)d);
+                DeleteLicenseBuffer(*(void**)d);
             }
         }
 
@@ -1283,7 +1276,7 @@ namespace CSCombi20
         {
             // The byte size is recomputed from _Count, so _Count must be the same count the block
             // was allocated with. No overflow check is repeated here.
-            DeallocateBytes((void*)_Ptr, _Count * 120uL);
+            dfs((void*)_Ptr, _Count * 120uL);
         }
 
         internal static unsafe std.pq* Move(std.pq* result)
@@ -1305,7 +1298,7 @@ namespace CSCombi20
         {
             ProgInfo.ValidProductAndLevel* result;
 
-            result = UninitializedCopy(_First, _Last, _Dest, (std.hu*)d);
+            result = dho(_First, _Last, _Dest, (std.hu*)d);
             return result;
         }
 
@@ -1326,7 +1319,7 @@ namespace CSCombi20
             // before the multiplication so the size cannot wrap.
             if (_Count > 153722867280912930uL)
             {
-                ThrowVectorTooLong();
+                cuc();
             }
             result = (SKU_FNELicense*)AllocateBytes(_Count * 0x78uL);
             return result;
@@ -1388,18 +1381,13 @@ namespace CSCombi20
 
             if (_Count > 153722867280912930uL)
             {
-                ThrowVectorTooLong();
+                cuc();
             }
             v1 = _Count * 0x78uL;
             return v1;
         }
 
         internal static unsafe SKU_FNELicense* AddressOf(SKU_FNELicense* unnamed_parameter)
-        {
-            return unnamed_parameter;
-        }
-
-        internal static unsafe ProgInfo.ValidProductAndLevel* Forward(ProgInfo.ValidProductAndLevel* unnamed_parameter)
         {
             return unnamed_parameter;
         }
