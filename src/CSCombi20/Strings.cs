@@ -71,13 +71,16 @@ namespace CSCombi20
                 memcpy(buffer, chars, _Off * _Width);
                 memcpy(buffer + _Off * _Width, _Ptr, _Count * _Width);
                 memcpy(buffer + (_Off + _Count) * _Width, chars + (_Off + _N0) * _Width, tailBytes);
-                if (d->_Myres > inlineCapacity && _Width == 1uL)
+                if (d->_Myres > inlineCapacity)
                 {
-                    Deallocate((std.hx*)d, (sbyte*)chars, d->_Myres + 1uL);
-                }
-                else if (d->_Myres > inlineCapacity)
-                {
-                    Deallocate((std.hw*)d, (char*)chars, d->_Myres + 1uL);
+                    if (_Width == 1uL)
+                    {
+                        Deallocate((std.hx*)d, (sbyte*)chars, d->_Myres + 1uL);
+                    }
+                    else
+                    {
+                        Deallocate((std.hw*)d, (char*)chars, d->_Myres + 1uL);
+                    }
                 }
                 d->_Bx._Ptr = (sbyte*)buffer;
                 d->_Myres = newCapacity;
