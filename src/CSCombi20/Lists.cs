@@ -13,25 +13,24 @@ namespace CSCombi20
 
         internal static unsafe void EmplaceBackLicense(std.gj* d, FNELicense* _Val)
         {
-            FNELicense value;
-
-            // The copy is taken first, since _Val may be an element that moves when the list grows.
-            CopyConstructLicense(&value, _Val);
-            if (d->_Mylast == d->_Myend)
+            if (d->_Mylast != d->_Myend)
             {
-                ulong size = (ulong)(d->_Mylast - d->_Myfirst);
-                ulong capacity = (ulong)(d->_Myend - d->_Myfirst);
-                ulong newCapacity = GrowCapacity(size + 1uL, capacity);
-                FNELicense* buffer = AllocateLicenses((std.ie*)d, newCapacity);
-
-                MoveLicenses(d, d->_Myfirst, d->_Mylast, buffer);
-                DestroyVector(d);
-                d->_Myfirst = buffer;
-                d->_Mylast = buffer + size;
-                d->_Myend = buffer + newCapacity;
+                Construct((std.ie*)d, d->_Mylast, _Val);
+                d->_Mylast++;
+                return;
             }
-            ConstructMove((std.ie*)d, d->_Mylast, &value);
-            d->_Mylast++;
+            ulong size = (ulong)(d->_Mylast - d->_Myfirst);
+            ulong capacity = (ulong)(d->_Myend - d->_Myfirst);
+            ulong newCapacity = GrowCapacity(size + 1uL, capacity);
+            FNELicense* buffer = AllocateLicenses((std.ie*)d, newCapacity);
+
+            // The new licence is built first, since _Val may be an element that is about to move.
+            Construct((std.ie*)d, buffer + size, _Val);
+            MoveLicenses(d, d->_Myfirst, d->_Mylast, buffer);
+            DestroyVector(d);
+            d->_Myfirst = buffer;
+            d->_Mylast = buffer + size + 1uL;
+            d->_Myend = buffer + newCapacity;
         }
 
         internal static unsafe void CopyConstructLicense(FNELicense* _Dest, FNELicense* _Src)

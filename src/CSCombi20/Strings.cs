@@ -63,9 +63,7 @@ namespace CSCombi20
 
             if (newSize > capacity || (aliased && _Count != 0uL))
             {
-                ulong requested = newSize | inlineCapacity;
-                ulong geometric = capacity + capacity / 2uL;
-                ulong newCapacity = *MaxOf(&requested, &geometric);
+                ulong newCapacity = GrowCapacity(newSize | inlineCapacity, capacity);
                 byte* buffer = _Width == 1uL ? (byte*)Allocate((std.hx*)d, newCapacity + 1uL) : (byte*)Allocate((std.hw*)d, newCapacity + 1uL);
 
                 memcpy(buffer, chars, _Off * _Width);
