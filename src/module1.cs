@@ -943,7 +943,10 @@ internal partial class Module1
 		dummyForm.TopMost = true;
 
 
-		return MessageBox.Show(dummyForm, s1, s2, buttons, icon, defaultButton);
+		DialogResult result = MessageBox.Show(dummyForm, s1, s2, buttons, icon, defaultButton);
+		// the owner form only exists for TopMost; release its window once the box is closed
+		dummyForm.Dispose();
+		return result;
 	}
 
 	internal static void NameSplit(string name, ref string fname, ref string lname)
