@@ -72,7 +72,7 @@ namespace CSCombi20
             return _Dest;
         }
 
-        internal static unsafe FNELicense* DefaultConstructRange(std.gj* d, FNELicense* _First, FNELicense* _Last, std.forward_iterator_tag unnamed_parameter)
+        internal static unsafe FNELicense* DefaultConstructRange(std.gj* d, FNELicense* _First, FNELicense* _Last, std.forward_iterator_tag tag)
         {
             // A zeroed licence has an empty feature name and no expiry.
             for (; _First != _Last; _First++)
@@ -118,7 +118,7 @@ namespace CSCombi20
             }
         }
 
-        internal static unsafe void DestroySkuLicense(SKU_FNELicense* d, uint unnamed_parameter)
+        internal static unsafe void DestroySkuLicense(SKU_FNELicense* d, uint flags)
         {
             DestroyString(&d->license.featureName);
         }

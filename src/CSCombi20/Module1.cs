@@ -8,7 +8,7 @@ namespace CSCombi20
         /// Placement form: the object is built in the caller's storage at _Where, and no memory is
         /// allocated. The size argument is ignored.
         /// </summary>
-        internal static unsafe void* @new(ulong __unnamed000, void* _Where, y.__clr_placement_new_t __unnamed002)
+        internal static unsafe void* @new(ulong size, void* _Where, y.__clr_placement_new_t placement)
         {
             void* result;
             result = _Where;
@@ -125,10 +125,10 @@ namespace CSCombi20
             return ContainsValidActivatedLicenseForFeatureName(activatedLicenses, featureName);
         }
 
-        internal static unsafe std.no* Increment(std.no* result)
+        internal static unsafe std.no* Increment(std.no* d)
         {
-            *(long*)result = *(long*)result + 104L;
-            return result;
+            *(long*)d = *(long*)d + 104L;
+            return d;
         }
 
         internal static unsafe FNELicense* Dereference(std.no* d)
@@ -156,21 +156,21 @@ namespace CSCombi20
             return (byte)result == 0;
         }
 
-        internal static unsafe std.mx* Increment(std.mx* result)
+        internal static unsafe std.mx* Increment(std.mx* d)
         {
-            *(long*)result = *(long*)result + 104L;
-            return result;
+            *(long*)d = *(long*)d + 104L;
+            return d;
         }
 
-        internal static unsafe FNELicense* Dereference(std.mx* result)
+        internal static unsafe FNELicense* Dereference(std.mx* d)
         {
-            return *(FNELicense**)result;
+            return *(FNELicense**)d;
         }
 
-        internal static unsafe std.mx* InitIterator(std.mx* result)
+        internal static unsafe std.mx* InitIterator(std.mx* d)
         {
-            *(long*)result = 0L;
-            return result;
+            *(long*)d = 0L;
+            return d;
         }
 
         internal static unsafe FNELicense* LicenseAt(std.gj* d, ulong _Pos)
@@ -192,9 +192,9 @@ namespace CSCombi20
             return result;
         }
 
-        internal static unsafe std.no* InitIterator(std.no* d, FNELicense* vendorName, std._Container_base0* pVendorList)
+        internal static unsafe std.no* InitIterator(std.no* d, FNELicense* pointer, std._Container_base0* container)
         {
-            *(FNELicense**)d = vendorName;
+            *(FNELicense**)d = pointer;
             return d;
         }
 
@@ -223,9 +223,9 @@ namespace CSCombi20
             return result != 0;
         }
 
-        internal static unsafe std.mx* InitIterator(std.mx* d, FNELicense* vendorName, std._Container_base0* pVendorList)
+        internal static unsafe std.mx* InitIterator(std.mx* d, FNELicense* pointer, std._Container_base0* container)
         {
-            *(FNELicense**)d = vendorName;
+            *(FNELicense**)d = pointer;
             return d;
         }
 
@@ -295,29 +295,29 @@ namespace CSCombi20
             return result != 0;
         }
 
-        internal static unsafe std.np* Move(std.np* result)
+        internal static unsafe std.np* Move(std.np* _Arg)
         {
-            return result;
+            return _Arg;
         }
 
-        internal static unsafe std.np* Forward(std.np* result)
+        internal static unsafe std.np* Forward(std.np* _Arg)
         {
-            return result;
+            return _Arg;
         }
 
-        internal static unsafe std.iz* Move(std.iz* result)
+        internal static unsafe std.iz* Move(std.iz* _Arg)
         {
-            return result;
+            return _Arg;
         }
 
-        internal static unsafe std.iz* Forward(std.iz* result)
+        internal static unsafe std.iz* Forward(std.iz* _Arg)
         {
-            return result;
+            return _Arg;
         }
 
-        internal static unsafe std.gj* Move(std.gj* result)
+        internal static unsafe std.gj* Move(std.gj* _Arg)
         {
-            return result;
+            return _Arg;
         }
 
         internal static unsafe FNELicense* MoveLicenses(std.gj* d, FNELicense* _First, FNELicense* _Last, FNELicense* _Dest)
@@ -330,9 +330,9 @@ namespace CSCombi20
             return result;
         }
 
-        internal static unsafe std.ha* Move(std.ha* result)
+        internal static unsafe std.ha* Move(std.ha* _Arg)
         {
-            return result;
+            return _Arg;
         }
 
         internal static unsafe void PropagateOnSwap(std.ie* _First, std.ie* _Last)
@@ -369,20 +369,20 @@ namespace CSCombi20
             return result;
         }
 
-        internal static unsafe std.ix* InitFacetPointer(std.ix* result, std._Facet_base* _Ptr)
+        internal static unsafe std.ix* InitFacetPointer(std.ix* d, std._Facet_base* _Ptr)
         {
-            *(std._Facet_base**)result = _Ptr;
-            return result;
+            *(std._Facet_base**)d = _Ptr;
+            return d;
         }
 
-        internal static unsafe std.nm* Forward(std.nm* result)
+        internal static unsafe std.nm* Forward(std.nm* _Arg)
         {
-            return result;
+            return _Arg;
         }
 
-        internal static unsafe FNELicense* Forward(FNELicense* unnamed_parameter)
+        internal static unsafe FNELicense* Forward(FNELicense* _Arg)
         {
-            return unnamed_parameter;
+            return _Arg;
         }
 
         internal static unsafe std.ie* Forward(std.ie* pAlloc)
@@ -390,14 +390,14 @@ namespace CSCombi20
             return pAlloc;
         }
 
-        internal static unsafe FNELicense* Unwrap(FNELicense** unnamed_parameter)
+        internal static unsafe FNELicense* Unwrap(FNELicense** _It)
         {
-            return *unnamed_parameter;
+            return *_It;
         }
 
-        internal static unsafe std.ie* Move(std.ie* result)
+        internal static unsafe std.ie* Move(std.ie* _Arg)
         {
-            return result;
+            return _Arg;
         }
 
         internal static unsafe std._Facet_base* Exchange(std._Facet_base** pFacet, std._Facet_base** pFacetNew)
@@ -411,7 +411,7 @@ namespace CSCombi20
             return result;
         }
 
-        internal static unsafe std.jb* InitFacetHolder(std.jb* d, std._Zero_then_variadic_args_t unnamed_parameter, std._Facet_base** pFacet)
+        internal static unsafe std.jb* InitFacetHolder(std.jb* d, std._Zero_then_variadic_args_t tag, std._Facet_base** pFacet)
         {
             *(std._Facet_base**)d = *pFacet;
             return d;
@@ -422,12 +422,12 @@ namespace CSCombi20
             return pFacet;
         }
 
-        internal static unsafe void Construct(std.ie* unnamed_parameter, FNELicense* _Ptr, FNELicense* source)
+        internal static unsafe void Construct(std.ie* allocator, FNELicense* _Ptr, FNELicense* source)
         {
             CopyConstructLicense(_Ptr, source);
         }
 
-        internal static unsafe void* @new(ulong unnamed_parameter, void* _Where, ad.__clr_placement_new_t _Placement)
+        internal static unsafe void* @new(ulong size, void* _Where, ad.__clr_placement_new_t placement)
         {
             return _Where;
         }
@@ -437,14 +437,14 @@ namespace CSCombi20
             ShowWebPage(GetString(helpFilePath), false);
         }
 
-        internal static unsafe void* @new(ulong __unnamed000, void* _Where, aa.__clr_placement_new_t __unnamed002)
+        internal static unsafe void* @new(ulong size, void* _Where, aa.__clr_placement_new_t placement)
         {
             return _Where;
         }
 
-        internal static unsafe std.ga* GetValidProducts(ProgInfo* result)
+        internal static unsafe std.ga* GetValidProducts(ProgInfo* d)
         {
-            return (std.ga*)result;
+            return (std.ga*)d;
         }
 
         internal static unsafe std.ios_base* Fixed(std.ios_base* _Iosbase)
@@ -941,7 +941,7 @@ namespace CSCombi20
             return result;
         }
 
-        internal static unsafe void* @new(ulong unnamed_parameter, void* _Where, z.__clr_placement_new_t _Placement)
+        internal static unsafe void* @new(ulong size, void* _Where, z.__clr_placement_new_t placement)
         {
             return _Where;
         }
@@ -1037,17 +1037,17 @@ namespace CSCombi20
             return Equal(_Left, _Right);
         }
 
-        internal static unsafe std.gj* AddressOf(std.gj* pAlloc)
+        internal static unsafe std.gj* AddressOf(std.gj* _Val)
         {
-            return pAlloc;
+            return _Val;
         }
 
-        internal static unsafe FNELicense* AddressOf(FNELicense* unnamed_parameter)
+        internal static unsafe FNELicense* AddressOf(FNELicense* _Ptr)
         {
-            return unnamed_parameter;
+            return _Ptr;
         }
 
-        internal static unsafe void ConstructCopy(std.ie* unnamed_parameter, FNELicense* _Ptr, FNELicense* source)
+        internal static unsafe void ConstructCopy(std.ie* allocator, FNELicense* _Ptr, FNELicense* source)
         {
             CopyConstructLicense(_Ptr, source);
         }
@@ -1072,9 +1072,9 @@ namespace CSCombi20
             DefaultConstructRange(d, _First_c, _Last_c, default(std.forward_iterator_tag));
         }
 
-        internal static unsafe FNELicense* UnwrapIterator(FNELicense** unnamed_parameter)
+        internal static unsafe FNELicense* UnwrapIterator(FNELicense** _It)
         {
-            return *unnamed_parameter;
+            return *_It;
         }
 
         internal static unsafe FNELicense* CopyLicenses(std.gj* d, FNELicense* _First, FNELicense* _Last, FNELicense* _Dest)
@@ -1087,12 +1087,12 @@ namespace CSCombi20
             return result;
         }
 
-        internal static unsafe void CopyLicenses(std.gj* d, FNELicense* _First, FNELicense* _Last, FNELicense* _Dest, std.ei unnamed_parameter)
+        internal static unsafe void CopyLicenses(std.gj* d, FNELicense* _First, FNELicense* _Last, FNELicense* _Dest, std.ei tag)
         {
             UninitializedCopy(_First, _Last, _Dest, (std.ie*)d);
         }
 
-        internal static unsafe ulong MaxLicenseCount(std.ie* unnamed_parameter)
+        internal static unsafe ulong MaxLicenseCount(std.ie* allocator)
         {
             // Must stay equal to the limit checked in AllocateLicenses and LicenseByteCount, which
             // is the 104-byte element limit.
@@ -1108,17 +1108,17 @@ namespace CSCombi20
             *(long*)_Where = *(long*)_Where + _Off * 104L;
         }
 
-        internal static unsafe FNELicense* UncheckedPointer(FNELicense* unnamed_parameter)
+        internal static unsafe FNELicense* UncheckedPointer(FNELicense* _Ptr)
         {
-            return unnamed_parameter;
+            return _Ptr;
         }
 
-        internal static unsafe void ConstructMove(std.ie* unnamed_parameter, FNELicense* _Ptr, FNELicense* source)
+        internal static unsafe void ConstructMove(std.ie* allocator, FNELicense* _Ptr, FNELicense* source)
         {
             MoveConstructLicense(_Ptr, source);
         }
 
-        internal static unsafe void* @new(ulong unnamed_parameter, void* _Where, u.__clr_placement_new_t _Placement)
+        internal static unsafe void* @new(ulong size, void* _Where, u.__clr_placement_new_t placement)
         {
             return _Where;
         }
@@ -1191,9 +1191,9 @@ namespace CSCombi20
             TidySkuLicenses(d);
         }
 
-        internal static unsafe std.pm* InitIterator(std.pm* d, SKU_FNELicense* vendorName, std._Container_base0* pVendorList)
+        internal static unsafe std.pm* InitIterator(std.pm* d, SKU_FNELicense* pointer, std._Container_base0* container)
         {
-            *(SKU_FNELicense**)d = vendorName;
+            *(SKU_FNELicense**)d = pointer;
             return d;
         }
 
@@ -1222,15 +1222,15 @@ namespace CSCombi20
             return result != 0;
         }
 
-        internal static unsafe std.pk* Increment(std.pk* result)
+        internal static unsafe std.pk* Increment(std.pk* d)
         {
-            *(long*)result = *(long*)result + 120L;
-            return result;
+            *(long*)d = *(long*)d + 120L;
+            return d;
         }
 
-        internal static unsafe std.pk* InitIterator(std.pk* d, SKU_FNELicense* vendorName, std._Container_base0* pVendorList)
+        internal static unsafe std.pk* InitIterator(std.pk* d, SKU_FNELicense* pointer, std._Container_base0* container)
         {
-            *(SKU_FNELicense**)d = vendorName;
+            *(SKU_FNELicense**)d = pointer;
             return d;
         }
 
@@ -1272,26 +1272,26 @@ namespace CSCombi20
             DestroySkuElements(_First, _Last, (std.po*)d);
         }
 
-        internal static unsafe void DeallocateSkuLicenses(std.po* unnamed_parameter, SKU_FNELicense* _Ptr, ulong _Count)
+        internal static unsafe void DeallocateSkuLicenses(std.po* allocator, SKU_FNELicense* _Ptr, ulong _Count)
         {
             // The byte size is recomputed from _Count, so _Count must be the same count the block
             // was allocated with. No overflow check is repeated here.
             dfs((void*)_Ptr, _Count * 120uL);
         }
 
-        internal static unsafe std.pq* Move(std.pq* result)
+        internal static unsafe std.pq* Move(std.pq* _Arg)
         {
-            return result;
+            return _Arg;
         }
 
-        internal static unsafe SKU_FNELicense* Forward(SKU_FNELicense* unnamed_parameter)
+        internal static unsafe SKU_FNELicense* Forward(SKU_FNELicense* _Arg)
         {
-            return unnamed_parameter;
+            return _Arg;
         }
 
-        internal static unsafe SKU_FNELicense* Unfancy(SKU_FNELicense* unnamed_parameter)
+        internal static unsafe SKU_FNELicense* Unfancy(SKU_FNELicense* _Arg)
         {
-            return unnamed_parameter;
+            return _Arg;
         }
 
         internal static unsafe ProgInfo.ValidProductAndLevel* CopyValidProducts(std.ga* d, ProgInfo.ValidProductAndLevel* _First, ProgInfo.ValidProductAndLevel* _Last, ProgInfo.ValidProductAndLevel* _Dest)
@@ -1338,12 +1338,12 @@ namespace CSCombi20
             return result;
         }
 
-        internal static unsafe void CopySkuLicenses(std.pl* d, SKU_FNELicense* _First, SKU_FNELicense* _Last, SKU_FNELicense* _Dest, std.ei unnamed_parameter)
+        internal static unsafe void CopySkuLicenses(std.pl* d, SKU_FNELicense* _First, SKU_FNELicense* _Last, SKU_FNELicense* _Dest, std.ei tag)
         {
             UninitializedCopy(_First, _Last, _Dest, (std.po*)d);
         }
 
-        internal static unsafe ulong MaxLicenseCount(std.po* unnamed_parameter)
+        internal static unsafe ulong MaxLicenseCount(std.po* allocator)
         {
             // Must stay equal to the limit checked in AllocateSkuLicenses and SkuLicenseByteCount,
             // which is the 120-byte element limit.
@@ -1358,12 +1358,12 @@ namespace CSCombi20
             return result;
         }
 
-        internal static unsafe std.hu* Forward(std.hu* unnamed_parameter)
+        internal static unsafe std.hu* Forward(std.hu* _Arg)
         {
-            return unnamed_parameter;
+            return _Arg;
         }
 
-        internal static unsafe void DestroyInPlace(std.po* unnamed_parameter, SKU_FNELicense* _Ptr)
+        internal static unsafe void DestroyInPlace(std.po* allocator, SKU_FNELicense* _Ptr)
         {
             // Destroys the element in place without freeing its storage. The storage is released
             // separately through DeallocateSkuLicenses.
@@ -1387,9 +1387,9 @@ namespace CSCombi20
             return v1;
         }
 
-        internal static unsafe SKU_FNELicense* AddressOf(SKU_FNELicense* unnamed_parameter)
+        internal static unsafe SKU_FNELicense* AddressOf(SKU_FNELicense* _Ptr)
         {
-            return unnamed_parameter;
+            return _Ptr;
         }
     }
 }
