@@ -909,10 +909,6 @@ internal partial class Module1
 		string faxActivation;
 		string emailActivation;
 		string mergedFilename;
-		emailActivation = null;
-		mergedFilename = null;
-		faxActivation = null;
-
 		faxActivation = CreateModifiedActivationHTMLPage("registerproductfax.html", name, version, serial, company, email, "", "", actcode);
 
 		if (string.IsNullOrEmpty(faxActivation))
@@ -952,7 +948,6 @@ internal partial class Module1
 	internal static void NameSplit(string name, ref string fname, ref string lname)
 	{
 		string trimmed;
-		trimmed = null;
 		trimmed = name.Trim();
 		int breakpos = trimmed.LastIndexOf(' ');
 		if (breakpos > 0)
@@ -997,8 +992,6 @@ internal partial class Module1
 	{
 		RegistryKey hkcu_key;
 		RegistryKey hklm_key;
-		hklm_key = null;
-		hkcu_key = null;
 		if (hkcu_first)
 		{
 			hkcu_key = Registry.CurrentUser.OpenSubKey(pathname);
@@ -1019,8 +1012,6 @@ internal partial class Module1
 	{
 		string parsePathname;
 		RegistryKey parentKey;
-		parsePathname = null;
-		parentKey = null;
 		parsePathname = pathname;
 		if (parsePathname.StartsWith("HKLM\\"))
 		{
@@ -1043,8 +1034,6 @@ internal partial class Module1
 	{
 		RegistryKey regKey;
 		long fneCallHomeTime;
-		regKey = null;
-
 		regKey = OpenFNECallHomeSecurityKey(ver);
 		if (regKey == null)
 		{

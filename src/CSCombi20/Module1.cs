@@ -141,19 +141,9 @@ namespace CSCombi20
         [return: MarshalAs(UnmanagedType.U1)]
         internal static unsafe bool IteratorNotEqual(std.mx* d, std.mx* _Right)
         {
-            int result;
-
             // Iterators are equal when their raw element pointers are equal. No check is made that
             // both belong to the same list.
-            if (*(long*)d == *(long*)_Right)
-            {
-                result = 1;
-            }
-            else
-            {
-                result = 0;
-            }
-            return (byte)result == 0;
+            return *(long*)d != *(long*)_Right;
         }
 
         internal static unsafe std.mx* Increment(std.mx* d)
@@ -210,17 +200,7 @@ namespace CSCombi20
         [return: MarshalAs(UnmanagedType.U1)]
         internal static unsafe bool IteratorEqual(std.mx* d, std.mx* _Right)
         {
-            int result;
-
-            if (*(long*)d == *(long*)_Right)
-            {
-                result = 1;
-            }
-            else
-            {
-                result = 0;
-            }
-            return result != 0;
+            return *(long*)d == *(long*)_Right;
         }
 
         internal static unsafe std.mx* InitIterator(std.mx* d, FNELicense* pointer, std._Container_base0* container)
@@ -282,17 +262,7 @@ namespace CSCombi20
         [return: MarshalAs(UnmanagedType.U1)]
         internal static unsafe bool FeatureNameNE(std.cw* d, sbyte* rhs)
         {
-            int result;
-
-            if (!FeatureNameEQ(d, rhs))
-            {
-                result = 1;
-            }
-            else
-            {
-                result = 0;
-            }
-            return result != 0;
+            return !FeatureNameEQ(d, rhs);
         }
 
         internal static unsafe std.np* Move(std.np* _Arg)
@@ -341,14 +311,11 @@ namespace CSCombi20
 
         internal static ulong LicenseByteCount(ulong _Count)
         {
-            ulong v1;
-
             if (_Count > 177372539170284150uL)
             {
                 cuc();
             }
-            v1 = _Count * 0x68uL;
-            return v1;
+            return _Count * 0x68uL;
         }
 
         internal static unsafe std._Facet_base* ReleaseFacet(std.ix* pFacet)
@@ -933,11 +900,9 @@ namespace CSCombi20
         internal static unsafe std.cw* Replace(std.cw* d, ulong _Off, ulong _N0, sbyte* _Ptr)
         {
             std.cw* result;
-            ulong v6;
 
             // _Ptr must be null-terminated. An embedded null cuts the inserted text short.
-            v6 = strlen(_Ptr);
-            result = Replace(d, _Off, _N0, _Ptr, v6);
+            result = Replace(d, _Off, _N0, _Ptr, strlen(_Ptr));
             return result;
         }
 
@@ -1001,8 +966,7 @@ namespace CSCombi20
         internal static unsafe cs.CriticalSectionLocker* InitCriticalSectionLocker(cs.CriticalSectionLocker* d, cs.CriticalSection* section)
         {
             *(cs.CriticalSection**)d = section;
-            cs.CriticalSection* v2 = *(cs.CriticalSection**)d;
-            EnterCriticalSection((_RTL_CRITICAL_SECTION*)v2);
+            EnterCriticalSection((_RTL_CRITICAL_SECTION*)section);
             return d;
         }
 
@@ -1011,8 +975,7 @@ namespace CSCombi20
             // A locker whose section pointer is null holds no lock, so nothing is left.
             if (*(long*)d != 0L)
             {
-                cs.CriticalSection* v2 = *(cs.CriticalSection**)d;
-                LeaveCriticalSection((_RTL_CRITICAL_SECTION*)v2);
+                LeaveCriticalSection(*(_RTL_CRITICAL_SECTION**)d);
             }
         }
 
@@ -1062,14 +1025,7 @@ namespace CSCombi20
 
         internal static unsafe void DefaultConstructRange(std.gj* d, FNELicense* _First, FNELicense* _Last)
         {
-            FNELicense* _Last_c;
-            FNELicense* _First_c;
-
-            _Last_c = _Last;
-            _First_c = _First;
-            // The copies are passed on, so the caller's pointers are not changed by the range
-            // construction.
-            DefaultConstructRange(d, _First_c, _Last_c, default(std.forward_iterator_tag));
+            DefaultConstructRange(d, _First, _Last, default(std.forward_iterator_tag));
         }
 
         internal static unsafe FNELicense* UnwrapIterator(FNELicense** _It)
@@ -1131,14 +1087,9 @@ namespace CSCombi20
 
         internal static unsafe int GetTimebombStatusFromActCode(std.cw* actcode)
         {
-            int result;
-            long v2;
-
             // The time limit is read from the activation code first, and the status is derived
             // from that value.
-            v2 = GetTimebombFromActCode(actcode);
-            result = GetTimebombStatus(v2);
-            return result;
+            return GetTimebombStatus(GetTimebombFromActCode(actcode));
         }
 
         internal static void BAResetCache()
@@ -1157,19 +1108,9 @@ namespace CSCombi20
         [return: MarshalAs(UnmanagedType.U1)]
         internal static unsafe bool IteratorNotEqual(std.pk* d, std.pk* _Right)
         {
-            int result;
-
             // Iterators are equal when their raw element pointers are equal. No check is made that
             // both belong to the same list.
-            if (*(long*)d == *(long*)_Right)
-            {
-                result = 1;
-            }
-            else
-            {
-                result = 0;
-            }
-            return (byte)result == 0;
+            return *(long*)d != *(long*)_Right;
         }
 
         internal static unsafe SKU_FNELicense* Dereference(std.pk* d)
@@ -1209,17 +1150,7 @@ namespace CSCombi20
         [return: MarshalAs(UnmanagedType.U1)]
         internal static unsafe bool IteratorEqual(std.pk* d, std.pk* _Right)
         {
-            int result;
-
-            if (*(long*)d == *(long*)_Right)
-            {
-                result = 1;
-            }
-            else
-            {
-                result = 0;
-            }
-            return result != 0;
+            return *(long*)d == *(long*)_Right;
         }
 
         internal static unsafe std.pk* Increment(std.pk* d)
@@ -1377,14 +1308,11 @@ namespace CSCombi20
 
         internal static ulong SkuLicenseByteCount(ulong _Count)
         {
-            ulong v1;
-
             if (_Count > 153722867280912930uL)
             {
                 cuc();
             }
-            v1 = _Count * 0x78uL;
-            return v1;
+            return _Count * 0x78uL;
         }
 
         internal static unsafe SKU_FNELicense* AddressOf(SKU_FNELicense* _Ptr)
