@@ -26,12 +26,12 @@ internal partial class Module1
 
 	internal static unsafe char* wmemcpy(char* _S1, char* _S2, ulong _N)
 	{
-		return (char*)memcpy((void*)_S1, (void*)_S2, _N * 2ul);
+		return (char*)memcpy(_S1, _S2, _N * 2ul);
 	}
 
 	internal static unsafe char* wmemmove(char* _S1, char* _S2, ulong _N)
 	{
-		return (char*)memmove((void*)_S1, (void*)_S2, _N * 2ul);
+		return (char*)memmove(_S1, _S2, _N * 2ul);
 	}
 
 	internal static long LongLongMax()
@@ -41,13 +41,13 @@ internal partial class Module1
 
 	internal static unsafe void DestroyExceptionPtr(std.exception_ptr* self)
 	{
-		__ExceptionPtrDestroy((void*)self);
+		__ExceptionPtrDestroy(self);
 	}
 
 	[SpecialName]
 	internal static unsafe std.exception_ptr* AssignExceptionPtr(std.exception_ptr* self, std.exception_ptr* _Rhs)
 	{
-		__ExceptionPtrCopy((void*)self, (void*)_Rhs);
+		__ExceptionPtrCopy(self, _Rhs);
 		return self;
 	}
 
@@ -329,7 +329,7 @@ internal partial class Module1
 
 	internal static unsafe void Deallocate(std.hx* self, sbyte* _Ptr, ulong _Count)
 	{
-		dfs((void*)_Ptr, _Count);
+		dfs(_Ptr, _Count);
 	}
 
 	internal static int EofValue()
@@ -370,7 +370,7 @@ internal partial class Module1
 
 	internal static unsafe sbyte* CopyChars(sbyte* _First1, sbyte* _First2, ulong _Count)
 	{
-		return (sbyte*)memcpy((void*)_First1, (void*)_First2, _Count);
+		return (sbyte*)memcpy(_First1, _First2, _Count);
 	}
 
 	internal static unsafe ulong CharLength(sbyte* _First)
@@ -380,7 +380,7 @@ internal partial class Module1
 
 	internal static unsafe char* CopyWideChars(char* _First1, char* _First2, ulong _Count)
 	{
-		return (char*)memcpy((void*)_First1, (void*)_First2, _Count * 2ul);
+		return (char*)memcpy(_First1, _First2, _Count * 2ul);
 	}
 
 	internal static unsafe std.ge* IteratorAdd(std.ge* self, long _Off)
@@ -423,7 +423,7 @@ internal partial class Module1
 
 	internal static unsafe void Deallocate(std.ib* self, std.cw* _Ptr, ulong _Count)
 	{
-		dfs((void*)_Ptr, _Count * 32ul);
+		dfs(_Ptr, _Count * 32ul);
 	}
 
 	internal static unsafe std.ie* GetAllocator(std.gj* self)
@@ -438,7 +438,7 @@ internal partial class Module1
 
 	internal static unsafe void Deallocate(std.ie* self, FNELicense* _Ptr, ulong _Count)
 	{
-		dfs((void*)_Ptr, _Count * 104ul);
+		dfs(_Ptr, _Count * 104ul);
 	}
 
 	internal static unsafe std.hu* GetAllocator(std.ig* self)
@@ -453,7 +453,7 @@ internal partial class Module1
 
 	internal static unsafe void Deallocate(std.hu* self, ProgInfo.ValidProductAndLevel* _Ptr, ulong _Count)
 	{
-		dfs((void*)_Ptr, _Count * 8ul);
+		dfs(_Ptr, _Count * 8ul);
 	}
 
 	internal static unsafe std.hw* GetAllocator(std.hl* self)
@@ -463,12 +463,12 @@ internal partial class Module1
 
 	internal static unsafe void CopyRaw(std.fs* self, std.fs* _Right)
 	{
-		memcpy((void*)self, (void*)_Right, 32ul);
+		memcpy(self, _Right, 32ul);
 	}
 
 	internal static unsafe void Deallocate(std.hw* self, char* _Ptr, ulong _Count)
 	{
-		dfs((void*)_Ptr, _Count * 2ul);
+		dfs(_Ptr, _Count * 2ul);
 	}
 
 	internal static unsafe std.hx* GetAllocator(std.hm* self)
@@ -483,7 +483,7 @@ internal partial class Module1
 
 	internal static unsafe void CopyRaw(std.cw* self, std.cw* _Right)
 	{
-		memcpy((void*)self, (void*)_Right, 32ul);
+		memcpy(self, _Right, 32ul);
 	}
 
 	internal static unsafe std.hx* GetAllocator(std.hx* self)
@@ -498,7 +498,7 @@ internal partial class Module1
 
 	internal static unsafe sbyte* MoveChars(sbyte* _First1, sbyte* _First2, ulong _Count)
 	{
-		return (sbyte*)memmove((void*)_First1, (void*)_First2, _Count);
+		return (sbyte*)memmove(_First1, _First2, _Count);
 	}
 
 	internal static unsafe void AssignWideChar(char* _Left, char* _Right)
@@ -508,7 +508,7 @@ internal partial class Module1
 
 	internal static unsafe char* MoveWideChars(char* _First1, char* _First2, ulong _Count)
 	{
-		return (char*)memmove((void*)_First1, (void*)_First2, _Count * 2ul);
+		return (char*)memmove(_First1, _First2, _Count * 2ul);
 	}
 
 	internal static unsafe ulong WideCharLength(char* _First)
@@ -741,12 +741,12 @@ internal partial class Module1
 
 	internal static unsafe sbyte* FindChar(sbyte* _First, ulong _Count, sbyte* _Ch)
 	{
-		return (sbyte*)memchr((void*)_First, *_Ch, _Count);
+		return (sbyte*)memchr(_First, *_Ch, _Count);
 	}
 
 	internal static unsafe int CompareChars(sbyte* _First1, sbyte* _First2, ulong _Count)
 	{
-		return memcmp((void*)_First1, (void*)_First2, _Count);
+		return memcmp(_First1, _First2, _Count);
 	}
 
 	internal static unsafe std.hu* GetAllocatorConst(std.ga* self)
@@ -860,7 +860,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool EqualChars(sbyte* _Left, ulong _Left_size, sbyte* _Right, ulong _Right_size)
 	{
-		return _Left_size == _Right_size && memcmp((void*)_Left, (void*)_Right, _Left_size) == 0;
+		return _Left_size == _Right_size && memcmp(_Left, _Right, _Left_size) == 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]

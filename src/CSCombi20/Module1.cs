@@ -1207,7 +1207,7 @@ namespace CSCombi20
         {
             // The byte size is recomputed from _Count, so _Count must be the same count the block
             // was allocated with. No overflow check is repeated here.
-            dfs((void*)_Ptr, _Count * 120uL);
+            dfs(_Ptr, _Count * 120uL);
         }
 
         internal static unsafe std.pq* Move(std.pq* _Arg)
