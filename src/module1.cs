@@ -1034,6 +1034,8 @@ internal partial class Module1
 	{
 		RegistryKey regKey;
 		long fneCallHomeTime;
+		regKey = null;
+
 		regKey = OpenFNECallHomeSecurityKey(ver);
 		if (regKey == null)
 		{

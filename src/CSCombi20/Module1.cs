@@ -1087,9 +1087,14 @@ namespace CSCombi20
 
         internal static unsafe int GetTimebombStatusFromActCode(std.cw* actcode)
         {
+            int result;
+            long v2;
+
             // The time limit is read from the activation code first, and the status is derived
             // from that value.
-            return GetTimebombStatus(GetTimebombFromActCode(actcode));
+            v2 = GetTimebombFromActCode(actcode);
+            result = GetTimebombStatus(v2);
+            return result;
         }
 
         internal static void BAResetCache()
